@@ -50,8 +50,9 @@ namespace PdfMerge
                     outPdf.AddPage(page);
                 }
             }
-            // Sources are deleted before the output is saved, so if Save fails, the source files
-            // are already gone.
+            string saveAs = args[0];
+            outPdf.Save(saveAs);
+            outPdf.Close();
             if (deletePdfs)
             {
                 foreach (string file in pdfs)
@@ -59,9 +60,6 @@ namespace PdfMerge
                     File.Delete(file);
                 }
             }
-            string saveAs = args[0];
-            outPdf.Save(saveAs);
-            outPdf.Close();
         }
     }
 }

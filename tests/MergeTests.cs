@@ -47,5 +47,16 @@ namespace PdfMerge.Tests
             Assert.Equal(new[] { 300, 310, 320 }, Widths(output));
             Assert.True(File.Exists(a) && File.Exists(b));
         }
+
+        [Fact]
+        public void DeletesInputsOnlyOnceTheOutputIsWritten()
+        {
+            string a = Make("a.pdf", 300), b = Make("b.pdf", 320), output = Path.Combine(dir, "out.pdf");
+            Assert.ThrowsAny<Exception>(() => Run("/proc/out.pdf", a, b, "/d"));
+            Assert.True(File.Exists(a) && File.Exists(b));
+            Run(output, a, "/D", b);
+            Assert.Equal(new[] { 300, 320 }, Widths(output));
+            Assert.False(File.Exists(a) || File.Exists(b));
+        }
     }
 }
