@@ -35,10 +35,8 @@ namespace PdfMerge
             // Iterate files
             foreach (string file in pdfs)
             {
-                string path = file;
-
                 // Open the document to import pages from it.
-                PdfDocument inputDocument = PdfReader.Open(path, PdfDocumentOpenMode.Import);
+                PdfDocument inputDocument = PdfReader.Open(file, PdfDocumentOpenMode.Import);
 
                 // maxPageCount is computed but never read.
                 maxPageCount = Math.Max(maxPageCount, inputDocument.PageCount);
@@ -50,8 +48,7 @@ namespace PdfMerge
                     outPdf.AddPage(page);
                 }
             }
-            string saveAs = args[0];
-            outPdf.Save(saveAs);
+            outPdf.Save(args[0]);
             outPdf.Close();
             if (deletePdfs)
             {
